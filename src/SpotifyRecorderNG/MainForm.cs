@@ -25,7 +25,6 @@ namespace SpotifyRecorderNG
         {
             InitializeComponent();
             cmbBitrate.DisplayMember = "DisplayName";
-            cmbBitrate.ValueMember = "Value";
             // Read first: setting the data source selects the first bitrate, which is then stored.
             int iSelectedBitrate = Settings.Default.SelectedBitrate;
             List<Lame.Lame.Bitrate> lstBitrates = Lame.Lame.Bitrates(Settings.Default.LameBitrates);

@@ -42,7 +42,6 @@ namespace SpotifyRecorderNG.Tests
         {
             string sPlayer = Path.Combine(TempDirectory(), ProcessName);
             File.Copy("/bin/sleep", sPlayer);
-            Process.Start("chmod", "+x \"" + sPlayer + "\"").WaitForExit();
             return Process.Start(sPlayer, "60");
         }
 
