@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -126,6 +127,26 @@ namespace SpotifyRecorderNG.Tests
             Assert.True(Helpers.WaitFor(() => StatusOfRow(1) == "Recording"));
             Assert.False(Session(iOwnProcessID).SimpleAudioVolume.Mute);
             Find<Button>("btnStartStop").PerformClick();
+        }
+
+        [Fact]
+        public void AlbumLookup_IsListed_AndLameTagsTheMP3WithAlbumAndCover()
+        {
+            using (AudioScrobblerListener oService = new AudioScrobblerListener())
+            {
+                oService.Reply = "<lfm status=\"ok\"><track><album><title>Hotel</title><image size=\"extralarge\">{cover}</image></album></track></lfm>";
+                Find<CheckBox>("chkAudioScrobbler").Checked = true;
+                Find<Button>("btnStartStop").PerformClick();
+                Assert.True(Helpers.WaitFor(() => SongInRow(0)?.AlbumImagePath != null && Find<ListView>("lvSongs").Items[0].SubItems[2].Text == "Hotel"));
+
+                Player.Kill();
+                Assert.True(Helpers.WaitFor(() => StatusOfRow(0) == "Ok"));
+                using (TagLib.File oMP3 = TagLib.File.Create(SongInRow(0).MP3FilePath))
+                {
+                    Assert.Equal("Hotel", oMP3.Tag.Album);
+                    Assert.Equal(AudioScrobblerListener.Png(Color.Red), oMP3.Tag.Pictures[0].Data.Data);
+                }
+            }
         }
 
         [Fact]
