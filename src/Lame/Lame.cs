@@ -262,7 +262,7 @@ namespace Lame
             if (!oLameExe.Exists) throw new FileNotFoundException("Lame.exe not found in application directory " + AppStartPath.DirectoryName);
 
             if (!File.Exists(Options.inputfile))
-                Options.Song.CoversationState = -6;
+                Options.Song.CoversationState = iStateOfConvert = -6;
 
             oSong = Options.Song;
 
@@ -358,11 +358,12 @@ namespace Lame
         }
 
         /// <summary>
-        /// Raised on a thread-pool thread once the process ends, which can happen before the last
-        /// stderr lines have been handled.
+        /// Raised on a thread-pool thread once the process ends. The finished event waits until the
+        /// last stderr lines have been handled, and the process is released after it.
         /// </summary>
         private void OnLameExit(object sender, EventArgs e)
         {
+            oLameProcess.WaitForExit();
             Debug.WriteLine("Lame exit. Return code: " + oLameProcess.ExitCode.ToString());            
             ConvertingFinishedEventArgs ef = new ConvertingFinishedEventArgs();
             ef.Inputfile = this.Options.inputfile;
@@ -375,6 +376,7 @@ namespace Lame
             // The song keeps the exit code for later inspection alongside the event.
             ef.Song.LameReturnCode = oLameProcess.ExitCode;
             this.ConvertingFinshed(ef);
+            oLameProcess.Dispose();
         }
 
         public event EventHandler<ConvertingFinishedEventArgs> OnRecordingFinshed;

@@ -52,7 +52,7 @@ namespace MP3
                     }
                 }
 
-                if (oMP3.Properties.System.Music.Artist != null)
+                if (oMP3.Properties.System.Music.Artist.Value != null)
                 {
                     // Multiple artists are joined with spaces, so "A" and "B" become "A B".
                     oMP3Details.Artist = String.Join(" ", oMP3.Properties.System.Music.Artist.Value);
@@ -62,7 +62,7 @@ namespace MP3
                     oMP3Details.Artist = "";
                 }
 
-                if (oMP3.Properties.System.Title != null)
+                if (oMP3.Properties.System.Title.Value != null)
                 {
                     oMP3Details.Title = oMP3.Properties.System.Title.Value;
                 }
@@ -71,6 +71,7 @@ namespace MP3
                     oMP3Details.Title = "";
                 }
 
+                oMP3.Dispose();
                 return oMP3Details;
             }
             else

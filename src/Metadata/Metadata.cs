@@ -23,7 +23,8 @@ namespace Metadata
 
             /// <summary>
             /// Sends the request synchronously and handles the reply asynchronously, so Song fields
-            /// change later on another thread. Errors in sending are only logged.
+            /// change later on another thread. Errors in sending and in handling the reply are only
+            /// logged.
             /// </summary>
             public static void QueryAudioScrobbler(Song.Song Song)
             {
@@ -53,7 +54,15 @@ namespace Metadata
                     aStream.Close();
                     AudioScrobblerWebRequest.BeginGetResponse((result) =>
                     {
-                        Metadata.AsyncProcessWebResponse(result, AudioScrobblerWebRequest, Song);
+                        // Caught here, as an error left on the callback thread would end the program.
+                        try
+                        {
+                            Metadata.AsyncProcessWebResponse(result, AudioScrobblerWebRequest, Song);
+                        }
+                        catch (Exception ex)
+                        {
+                            Debug.WriteLine("Error while processing AudioScrobbler response occured: " + ex.Message);
+                        }
                     }, null);
                 }
                 catch (Exception ex)
@@ -66,7 +75,7 @@ namespace Metadata
 
         /// <summary>
         /// Runs on a callback thread. Exceptions from EndGetResponse, parsing, or downloading the
-        /// image are not caught here.
+        /// image are not caught here but in the callback that calls it.
         /// </summary>
         public static void AsyncProcessWebResponse(IAsyncResult Result, HttpWebRequest request , Song.Song Song)
         {
@@ -101,10 +110,9 @@ namespace Metadata
                         if (oAlbumImageResponse != null)
                         {
                             Debug.WriteLine("Audioscrobbler Album Image download ok.");
-                            // Builds a unique name from a new temp file's name with a .png
-                            // extension. The empty temp file created by GetTempFileName stays
-                            // behind.
-                            string SavePath = System.IO.Path.GetTempPath() + Path.GetFileNameWithoutExtension(System.IO.Path.GetTempFileName()) + ".png";
+                            // Builds a unique name in the temp folder from a random file name
+                            // with a .png extension.
+                            string SavePath = System.IO.Path.GetTempPath() + Path.GetFileNameWithoutExtension(System.IO.Path.GetRandomFileName()) + ".png";
                             Debug.WriteLine("Audioscrobbler Save Album Image to " + SavePath);
                             System.Drawing.Image oAlbumImage = System.Drawing.Image.FromStream(oAlbumImageResponse.GetResponseStream());
                             Song.AlbumImage = oAlbumImage;
@@ -112,6 +120,7 @@ namespace Metadata
                             // The path is set after the save, so a later encoder run finds the
                             // file and adds it as the cover.
                             Song.AlbumImagePath = SavePath;
+                            oAlbumImageResponse.Close();
                         }
                     }
                 }

@@ -108,6 +108,8 @@ namespace Recorder
             this.IsRecording = false;
 
             Debug.WriteLine("Recording of " + this.oSong.WavFilePath + " stopped");
+            // Stopped, nothing is left for the finalizer to stop or to report.
+            GC.SuppressFinalize(this);
             FireFinishEvent();
 
         }
@@ -145,8 +147,8 @@ namespace Recorder
         }
 
         /// <summary>
-        /// A recorder never disposed still gets stopped here, and it raises the finished event from
-        /// the finalizer thread.
+        /// A recorder never stopped or disposed still gets stopped here, and it raises the finished
+        /// event from the finalizer thread.
         /// </summary>
         ~Recorder()
         {

@@ -112,9 +112,7 @@ namespace Song
                 }
                 else if (CoversationState == (int)CONVERSATION_STATE.CONVERT_ERROR)
                 {
-                    // Only this fixed text is returned here. LameReturnCode is not appended, so
-                    // the message ends after "errorcode: ".
-                    return "Converting error. Lame errorcode: ";
+                    return "Converting error. Lame errorcode: " + LameReturnCode;
                 }
                 else if (CoversationState == (int)CONVERSATION_STATE.FILE_EXISTS)
                 {

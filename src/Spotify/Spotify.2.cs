@@ -92,8 +92,8 @@ namespace Spotify
             //Pattern to check for illegal characters
             oRegExRemoveInvalidPath =
                 new Regex("[" +
-                          new string(Path.GetInvalidFileNameChars()) +
-                          new string(Path.GetInvalidPathChars()) +
+                          Regex.Escape(new string(Path.GetInvalidFileNameChars()) +
+                          new string(Path.GetInvalidPathChars())) +
                           "]");
             AllSpotifyProcesses = new SpotifyProcesses(SpotifyProcessName);
         }
@@ -131,8 +131,8 @@ namespace Spotify
         private void UpdateTitleInformation(string CurrentlyPlayed)
         {
             // Only the first '-' splits, so "Moby - A Seafood Song - 2008-11-22" gives "Moby" and
-            // "A Seafood Song - 2008-11-22". A title with no '-' keeps the previous BandName and
-            // Song.
+            // "A Seafood Song - 2008-11-22". A title with no '-' gives no BandName and the whole
+            // title as Song.
             if (CurrentlyPlayed.Length >= 4)
             {
                 //Split Band from Title (Find leftmost - to support song titles with -)
@@ -145,6 +145,11 @@ namespace Spotify
                     BandName = arrInfo[0].Trim();
                     // Get Songname
                     Song = arrInfo[1].Trim();
+                }
+                else
+                {
+                    BandName = "";
+                    Song = CurrentlyPlayed.Trim();
                 }
             }
             else

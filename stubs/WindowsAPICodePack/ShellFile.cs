@@ -1,13 +1,13 @@
 // Stand-in for the Windows shell property system (Microsoft.WindowsAPICodePack.Shell and
 // .PropertySystem), which no package registry serves. It holds only the members the project calls
 // and reads a file's length and tags through TagLibSharp; the duration is given in 100 ns units,
-// as the shell gives it.
+// and a missing tag as no value (null), as the shell gives them.
 using System;
 using Microsoft.WindowsAPICodePack.Shell.PropertySystem;
 
 namespace Microsoft.WindowsAPICodePack.Shell
 {
-    public class ShellFile
+    public class ShellFile : IDisposable
     {
         public ShellProperties Properties { get; private set; }
 
@@ -18,9 +18,14 @@ namespace Microsoft.WindowsAPICodePack.Shell
                 return new ShellFile
                 {
                     Properties = new ShellProperties(
-                        (ulong)oFile.Properties.Duration.Ticks, oFile.Tag.Performers, oFile.Tag.Title)
+                        (ulong)oFile.Properties.Duration.Ticks, oFile.Tag.Performers.Length == 0 ? null : oFile.Tag.Performers, oFile.Tag.Title)
                 };
             }
+        }
+
+        // The tags are read and the file closed in FromFilePath, so nothing is left to release.
+        public void Dispose()
+        {
         }
     }
 }

@@ -19,6 +19,7 @@ namespace SpotifyRecorderNG.Tests
         private readonly HttpListener Listener = new HttpListener();
         private readonly string Address;
         public string Reply;
+        public int StatusCode = 200;
         public string PostedData;
 
         public AudioScrobblerListener()
@@ -48,6 +49,7 @@ namespace SpotifyRecorderNG.Tests
                 if (oContext.Request.HttpMethod == "POST")
                 {
                     Body = Encoding.UTF8.GetBytes(Reply.Replace("{cover}", Address + "cover.png"));
+                    oContext.Response.StatusCode = StatusCode;
                     using (StreamReader oReader = new StreamReader(oContext.Request.InputStream)) PostedData = oReader.ReadToEnd();
                 }
                 oContext.Response.OutputStream.Write(Body, 0, Body.Length);
@@ -103,6 +105,14 @@ namespace SpotifyRecorderNG.Tests
             Assert.Null(oSong.Album);
             Assert.Null(oSong.AlbumImagePath);
             Assert.Null(oSong.AlbumImage);
+
+            // An error status ends the lookup too, and the program goes on.
+            Service.StatusCode = 500;
+            Service.PostedData = null;
+            Metadata.Metadata.AudioScrobbler.QueryAudioScrobbler(oSong);
+            Assert.True(Helpers.WaitFor(() => Service.PostedData != null));
+            Helpers.WaitFor(() => false, 1);
+            Assert.Null(oSong.Album);
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using SpotifyRecorderNG.Properties;
 using Xunit;
@@ -49,9 +50,10 @@ namespace SpotifyRecorderNG.Tests
             Assert.Equal("Moby", oSpotify.BandName);
             Assert.Equal("A Seafood Song - 2008-11-22", oSpotify.Song);
 
-            // No dash keeps the last song; a title too short to be one clears it.
+            // With no dash the whole title is the song; a title too short to be one clears it.
             oUpdate.Invoke(oSpotify, new object[] { "Spotify Free" });
-            Assert.Equal("Moby", oSpotify.BandName);
+            Assert.Equal("", oSpotify.BandName);
+            Assert.Equal("Spotify Free", oSpotify.Song);
             oUpdate.Invoke(oSpotify, new object[] { "A-B" });
             Assert.Equal("", oSpotify.BandName);
             Assert.Equal("", oSpotify.Song);
@@ -68,7 +70,8 @@ namespace SpotifyRecorderNG.Tests
             oSong.CoversationState = (int)Song.Song.CONVERSATION_STATE.FILE_EXISTS;
             Assert.Equal("Already converted", oSong.CoversationStateMessage);
             oSong.CoversationState = (int)Song.Song.CONVERSATION_STATE.CONVERT_ERROR;
-            Assert.Equal("Converting error. Lame errorcode: ", oSong.CoversationStateMessage);
+            oSong.LameReturnCode = 1;
+            Assert.Equal("Converting error. Lame errorcode: 1", oSong.CoversationStateMessage);
             oSong.CoversationState = 42;
             Assert.Equal("Converting 42%", oSong.CoversationStateMessage);
             oSong.CoversationState = 100;
@@ -111,6 +114,20 @@ namespace SpotifyRecorderNG.Tests
             {
                 Assert.InRange(oWav.TotalTime.TotalSeconds, 0.5, 2);
             }
+
+            // Stopped without Dispose, it is not finished once more when it is collected.
+            Thread oThread = new Thread(() =>
+            {
+                Recorder.Recorder oStopped = new Recorder.Recorder(new Song.Song("A", "C", oSong.WorkingDirectory));
+                oStopped.OnRecordingFinshed += (s, e) => iFinished++;
+                oStopped.StartRecording();
+                oStopped.StopRecording();
+            });
+            oThread.Start();
+            oThread.Join();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            Assert.Equal(2, iFinished);
         }
     }
 
@@ -155,6 +172,9 @@ namespace SpotifyRecorderNG.Tests
             Assert.Equal(TimeSpan.FromSeconds(2), oDetails.time);
             Assert.Equal("The \"Artist\"", oDetails.Artist);
             Assert.Equal("Title", oDetails.Title);
+            MP3.MP3.MP3Details oNoTags = MP3.MP3.GetMP3Details(oSong.WavFilePath);
+            Assert.Equal("", oNoTags.Artist);
+            Assert.Equal("", oNoTags.Title);
             Assert.Null(MP3.MP3.GetMP3Details(oSong.WavFilePath + ".missing"));
         }
     }
