@@ -171,11 +171,13 @@ namespace Spotify
 
         /// <summary>
         /// System.Timers.Timer raises Elapsed on a thread-pool thread, so all three events reach
-        /// their handlers off the UI thread.
+        /// their handlers off the UI thread. A tick that comes while another runs waits for it, so
+        /// each new song is seen and reported once.
         /// </summary>
         private void OnTimerElapsed(object sender, EventArgs e)
         {
             //Check if Spotify is running
+            lock (SpotifyTimer)
             if (AllSpotifyProcesses.SpotifyRunning)
             {
                 //Set SpotifRunning and fire OnSpotifyStart if needed
