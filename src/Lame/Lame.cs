@@ -252,7 +252,7 @@ namespace Lame
 
         /// <summary>
         /// Throws if Lame.exe is not in the folder of AppStartPath. A missing input file does not
-        /// throw; it only sets the song's state to -6.
+        /// throw; it only sets the song's state to CONVERT_ERROR.
         /// </summary>
         public Lame(FileInfo AppStartPath, LameOptions Options)
         {
@@ -262,7 +262,7 @@ namespace Lame
             if (!oLameExe.Exists) throw new FileNotFoundException("Lame.exe not found in application directory " + AppStartPath.DirectoryName);
 
             if (!File.Exists(Options.inputfile))
-                Options.Song.CoversationState = iStateOfConvert = -6;
+                Options.Song.CoversationState = iStateOfConvert = (int)Song.Song.CONVERSATION_STATE.CONVERT_ERROR;
 
             oSong = Options.Song;
 

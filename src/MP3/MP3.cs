@@ -47,7 +47,7 @@ namespace MP3
                     {
                         // The shell reports duration in 100 ns units, so 1 800 000 000 gives 180
                         // seconds. Fractions are truncated.
-                        oMP3Details.length = Convert.ToInt32(x / 10000000);
+                        oMP3Details.length = Convert.ToInt32(x / (UInt64)TimeSpan.TicksPerSecond);
                         oMP3Details.time = new TimeSpan(0, 0, oMP3Details.length);
                     }
                 }

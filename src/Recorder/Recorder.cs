@@ -79,8 +79,8 @@ namespace Recorder
         }
 
         /// <summary>
-        /// Safe to call repeatedly. Each call still marks the song with -9 only while the writer is
-        /// open, and always raises the finished event.
+        /// Safe to call repeatedly. Each call still marks the song as RECORDING_FINSIHED only while the
+        /// writer is open, and always raises the finished event.
         /// </summary>
         public void StopRecording() {
             if (CaptureInput != null)
@@ -102,7 +102,7 @@ namespace Recorder
                 WaveWriter.Dispose();
                 GC.SuppressFinalize(WaveWriter);
                 Debug.WriteLine("Recording finished.\n\tFile=" + this.oSong.WavFilePath + "\n\tBand=" + this.Band + "\n\tSong=" + this.Songtitle);
-                this.oSong.CoversationState = -9;
+                this.oSong.CoversationState = (int)Song.Song.CONVERSATION_STATE.RECORDING_FINSIHED;
                 WaveWriter = null;
             }
             this.IsRecording = false;
