@@ -382,15 +382,13 @@ namespace Lame
         public event EventHandler<ConvertingFinishedEventArgs> OnRecordingFinshed;
         protected virtual void ConvertingFinshed(ConvertingFinishedEventArgs e)
         {
-            EventHandler<ConvertingFinishedEventArgs> handler = OnRecordingFinshed;
-            handler?.Invoke(this, e);
+            OnRecordingFinshed?.Invoke(this, e);
         }
 
         public event EventHandler<ConvertingStatsEventArgs> OnStateUpdate;
         protected virtual void StateUpdate(ConvertingStatsEventArgs e)
         {
-            EventHandler<ConvertingStatsEventArgs> handler = OnStateUpdate;
-            handler?.Invoke(this, e);
+            OnStateUpdate?.Invoke(this, e);
         }
 
 

@@ -38,7 +38,6 @@ namespace MP3
                 oMP3Details.length = 0;
                 ShellFile oMP3 = ShellFile.FromFilePath(FilePath);
 
-                string strlength = oMP3.Properties.System.Media.Duration.ToString();
                 UInt64 x;
                 if (oMP3.Properties.System.Media.Duration.Value != null)
                 {

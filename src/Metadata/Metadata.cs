@@ -28,19 +28,16 @@ namespace Metadata
             /// </summary>
             public static void QueryAudioScrobbler(Song.Song Song)
             {
-                string URL;
                 string postData;
                 byte[] rawPostData;
                 System.IO.Stream aStream;
-                URL = QueryURLPOST;
-                postData = PostDataFormat;
                 // Artist and title are trimmed and URL-encoded as form values. A null artist or
                 // title throws here, before the try block.
-                postData = string.Format(postData, Uri.EscapeDataString(Song.Artist.Trim()), Uri.EscapeDataString(Song.Title.Trim()), ApiKey);
+                postData = string.Format(PostDataFormat, Uri.EscapeDataString(Song.Artist.Trim()), Uri.EscapeDataString(Song.Title.Trim()), ApiKey);
                 rawPostData = System.Text.Encoding.ASCII.GetBytes(postData);
 
-                Debug.WriteLine("Querying AudioScrobbler: " + URL);
-                HttpWebRequest AudioScrobblerWebRequest = (HttpWebRequest)WebRequest.Create(URL);
+                Debug.WriteLine("Querying AudioScrobbler: " + QueryURLPOST);
+                HttpWebRequest AudioScrobblerWebRequest = (HttpWebRequest)WebRequest.Create(QueryURLPOST);
                 try
                 {
                     AudioScrobblerWebRequest.Method = "POST";

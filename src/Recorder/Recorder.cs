@@ -56,7 +56,6 @@ namespace Recorder
         /// </summary>
         private void init() {            
             CaptureInput = new NAudio.Wave.WasapiLoopbackCapture();
-            NAudio.Wave.WaveFormat format = CaptureInput.WaveFormat;
             WaveWriter = new NAudio.Wave.WaveFileWriter(oSong.WavFilePath, CaptureInput.WaveFormat);
             CaptureInput.DataAvailable += new EventHandler<WaveInEventArgs>(OnDataAvailable);
         }
@@ -142,8 +141,7 @@ namespace Recorder
         public event EventHandler<RecordingFinishedEventArgs> OnRecordingFinshed;
         protected virtual void RecordingFinshed(RecordingFinishedEventArgs e)
         {
-            EventHandler<RecordingFinishedEventArgs> handler = OnRecordingFinshed;
-            handler?.Invoke(this, e);
+            OnRecordingFinshed?.Invoke(this, e);
         }
 
         /// <summary>

@@ -83,8 +83,7 @@ namespace Song
             get
             {
                 // Returns only the file name part of MP3FilePath, such as "A - B.mp3".
-                FileInfo f = new FileInfo(sMP3FilePath);
-                return f.Name;
+                return new FileInfo(sMP3FilePath).Name;
             }
         }
 

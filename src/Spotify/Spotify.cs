@@ -260,14 +260,12 @@ namespace Spotify
 
         protected virtual void OnSpotifyStart(EventArgs e)
         {
-            EventHandler handler = SpotifyStarted;
-            handler?.Invoke(this, e);
+            SpotifyStarted?.Invoke(this, e);
         }
 
         protected virtual void OnSpotifyStop(EventArgs e)
         {
-            EventHandler handler = SpotifyStopped;
-            handler?.Invoke(this, e);
+            SpotifyStopped?.Invoke(this, e);
         }
 
         #endregion Methods

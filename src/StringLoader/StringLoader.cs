@@ -15,11 +15,9 @@ namespace StringLoader {
     private static extern int LoadString(IntPtr hInstance, int uID, out IntPtr buffer, int BufferMax);
 
     public StringLoader(string sFileName) {
-      string sLibName = Environment.ExpandEnvironmentVariables(sFileName);
-      plibPtr = LoadLibrary(sLibName);
+      plibPtr = LoadLibrary(Environment.ExpandEnvironmentVariables(sFileName));
       if (plibPtr == IntPtr.Zero) {
-        Win32Exception e = new Win32Exception();
-        throw e;
+        throw new Win32Exception();
       }
     }
 
@@ -31,8 +29,7 @@ namespace StringLoader {
       if (iBuffSize == 0) return null;
 
       // The resource text is not null-terminated, so the length must be passed.
-      string sLoaded = Marshal.PtrToStringAuto(hptr, iBuffSize);
-      return sLoaded;
+      return Marshal.PtrToStringAuto(hptr, iBuffSize);
     }
 
     #region IDisposable Members
