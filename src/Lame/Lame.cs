@@ -38,7 +38,7 @@ namespace Lame
         /// Captures the percentage in brackets from a progress line that has at least three pipe
         /// separators after it. Lines not in that shape leave the last known progress unchanged.
         /// </summary>
-        private Regex oStatefromSTDOUT = new Regex(@"\((\d+)%\).+\|.+\|.+\|.+$");
+        private Regex oStateFromSTDERR = new Regex(@"\((\d+)%\).+\|.+\|.+\|.+$");
         private Process oLameProcess;
         private LameOptions Options;
         private int iStateOfConvert = 0;
@@ -69,7 +69,7 @@ namespace Lame
         {
             private string _outputfile;
             private string _inputfile;
-            private int _bitrateInKByte;
+            private int _bitrateInKbps;
             private string _Artist;
             private string _Songtitle;
             private bool _DeleteSourceFile;
@@ -100,15 +100,15 @@ namespace Lame
                 }
             }
 
-            public int bitrateInKByte
+            public int bitrateInKbps
             {
                 get
                 {
-                    return this._bitrateInKByte;
+                    return this._bitrateInKbps;
                 }
                 set
                 {
-                    this._bitrateInKByte = value;
+                    this._bitrateInKbps = value;
                 }
             }
 
@@ -173,7 +173,7 @@ namespace Lame
             public LameOptions(string Artistname, string Songtitle, int Bitrate, string InputFile)
             {
                 this.inputfile = InputFile;
-                this.bitrateInKByte = Bitrate;
+                this.bitrateInKbps = Bitrate;
                 this.Artist = Artistname;
                 this.Songtitle = Songtitle;
                 this.Song = new Song.Song(Artistname, Songtitle, Path.GetDirectoryName(InputFile));
@@ -188,7 +188,7 @@ namespace Lame
             {
                 this.outputfile = Song.MP3FilePath;
                 this.inputfile = Song.WavFilePath;
-                this.bitrateInKByte = Bitrate;
+                this.bitrateInKbps = Bitrate;
                 this.Artist = Song.Artist;
                 this.Songtitle = Song.Title;
                 this.Song = Song;
@@ -268,7 +268,7 @@ namespace Lame
 
             // Every quoted value is escaped so that embedded quotes and trailing backslashes
             // cannot end the argument early.
-            LameParameter = string.Format(this.LameParameterTemplate, string.Join(" ", this.LameStaticParameters), this.Options.LameCustomParameters, this.Options.bitrateInKByte, EscapeArgument(this.Options.Artist), EscapeArgument(this.Options.Songtitle), this.Options.bitrateInKByte, EscapeArgument(this.Options.inputfile), EscapeArgument(this.Options.outputfile));
+            LameParameter = string.Format(this.LameParameterTemplate, string.Join(" ", this.LameStaticParameters), this.Options.LameCustomParameters, this.Options.bitrateInKbps, EscapeArgument(this.Options.Artist), EscapeArgument(this.Options.Songtitle), this.Options.bitrateInKbps, EscapeArgument(this.Options.inputfile), EscapeArgument(this.Options.outputfile));
 
             // Album and cover switches are appended only when known, so they follow the file names
             // on the command line.
@@ -330,7 +330,7 @@ namespace Lame
             {
                 //Output auslesen
                 Debug.WriteLine("Lame stdout: " + oStdErrData.Data);
-                Match oMatch = oStatefromSTDOUT.Match(oStdErrData.Data);                
+                Match oMatch = oStateFromSTDERR.Match(oStdErrData.Data);                
                 if (oMatch.Success)
                 {
                     strState = oMatch.Groups[1].Value;

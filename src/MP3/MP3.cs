@@ -38,15 +38,15 @@ namespace MP3
                 oMP3Details.length = 0;
                 ShellFile oMP3 = ShellFile.FromFilePath(FilePath);
 
-                UInt64 x;
+                UInt64 iDuration;
                 if (oMP3.Properties.System.Media.Duration.Value != null)
                 {
-                    x = 0;
-                    if (UInt64.TryParse(oMP3.Properties.System.Media.Duration.Value.ToString(), out x))
+                    iDuration = 0;
+                    if (UInt64.TryParse(oMP3.Properties.System.Media.Duration.Value.ToString(), out iDuration))
                     {
                         // The shell reports duration in 100 ns units, so 1 800 000 000 gives 180
                         // seconds. Fractions are truncated.
-                        oMP3Details.length = Convert.ToInt32(x / (UInt64)TimeSpan.TicksPerSecond);
+                        oMP3Details.length = Convert.ToInt32(iDuration / (UInt64)TimeSpan.TicksPerSecond);
                         oMP3Details.time = new TimeSpan(0, 0, oMP3Details.length);
                     }
                 }

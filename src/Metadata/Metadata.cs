@@ -30,7 +30,7 @@ namespace Metadata
             {
                 string postData;
                 byte[] rawPostData;
-                System.IO.Stream aStream;
+                System.IO.Stream requestStream;
                 // Artist and title are trimmed and URL-encoded as form values. A null artist or
                 // title throws here, before the try block.
                 postData = string.Format(PostDataFormat, Uri.EscapeDataString(Song.Artist.Trim()), Uri.EscapeDataString(Song.Title.Trim()), ApiKey);
@@ -46,9 +46,9 @@ namespace Metadata
                     AudioScrobblerWebRequest.Timeout = 10000;
                     AudioScrobblerWebRequest.ContentType = "application/x-www-form-urlencoded";
                     AudioScrobblerWebRequest.ContentLength = rawPostData.Length;
-                    aStream = AudioScrobblerWebRequest.GetRequestStream();
-                    aStream.Write(rawPostData, 0, rawPostData.Length);
-                    aStream.Close();
+                    requestStream = AudioScrobblerWebRequest.GetRequestStream();
+                    requestStream.Write(rawPostData, 0, rawPostData.Length);
+                    requestStream.Close();
                     AudioScrobblerWebRequest.BeginGetResponse((result) =>
                     {
                         // Caught here, as an error left on the callback thread would end the program.
@@ -90,11 +90,11 @@ namespace Metadata
                 // this throws.
                 if (oXmlNodeStatus.Attributes["status"].Value == "ok")
                 {
-                    XmlNode oXmlNodeTracAlbum = ResponseDataAsXMLDoc.SelectSingleNode("/lfm/track/album/title");
-                    if (oXmlNodeTracAlbum != null)
+                    XmlNode oXmlNodeTrackAlbum = ResponseDataAsXMLDoc.SelectSingleNode("/lfm/track/album/title");
+                    if (oXmlNodeTrackAlbum != null)
                     {
-                        Debug.WriteLine("Audioscrobbler Album Title found: " + oXmlNodeTracAlbum.InnerText);
-                        Song.Album = oXmlNodeTracAlbum.InnerText;
+                        Debug.WriteLine("Audioscrobbler Album Title found: " + oXmlNodeTrackAlbum.InnerText);
+                        Song.Album = oXmlNodeTrackAlbum.InnerText;
                     }
 
                     // Only the image tagged extralarge is used; if it is absent, no cover is set.
