@@ -126,7 +126,6 @@ namespace Recorder
         public void Dispose()
         {
             StopRecording();
-            GC.SuppressFinalize(this);
         }
 
         /// <summary>
